@@ -1,0 +1,51 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// The start: does Unity's part. It builds the game's scene, runs its frames with the player's input from the
+/// arguments and prints, once a simulated second, what happens.
+/// </summary>
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        string Arg(string name, string fallback)
+        {
+            int i = Array.IndexOf(args, "--" + name);
+            return i >= 0 && i + 1 < args.Length ? args[i + 1] : fallback;
+        }
+        float Number(string name, string fallback) => float.Parse(Arg(name, fallback), CultureInfo.InvariantCulture);
+
+        float seconds = Number("seconds", "10");
+        int presses = (int)Number("radio", "0");
+
+        GameScene.Camera(new Vector3(150, 50, 150));
+        Rigidbody truck = GameScene.Truck(new Vector3(-50, 0, 0), Number("speed", "10"));
+        Transform wheel = truck.transform.Find("Steering Wheel");
+        GameScene.Joystick().newPos.x = Number("joystick", "0");
+        RadioController radio = GameScene.Radio();
+        foreach (char key in Arg("keys", "").ToUpperInvariant())
+        {
+            Input.held.Add(Enum.Parse<KeyCode>(key.ToString()));
+        }
+
+        int framesPerSecond = (int)Math.Round(1 / GameScene.FrameTime);
+        for (int frame = 1; frame <= seconds * framesPerSecond; frame++)
+        {
+            StandIn.Frame(GameScene.FrameTime);
+            if (frame % framesPerSecond != 0)
+            {
+                continue;
+            }
+            int second = frame / framesPerSecond;
+            // One press of the radio button a second, as its OnClick calls it.
+            if (second <= presses)
+            {
+                radio.ChangeRadio();
+            }
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0,3}s truck {1} {2:F1} m/s, wheel {3:F1}, radio \"{4}\"",
+                second, truck.transform.position, truck.velocity.magnitude, wheel.localEulerAngles.z, radio.textRadio.text));
+        }
+    }
+}
