@@ -54,4 +54,84 @@ public static class GameScene
         radio.SetActive(true);
         return controller;
     }
+
+    public static Waypoint Waypoint(Transform parent, string name, float x, float z, int lanes = 2, float speed = 60)
+    {
+        Waypoint waypoint = Object(name, parent, new Vector3(x, 0, z)).AddComponent<Waypoint>();
+        waypoint.lanes = lanes;
+        waypoint.speed = speed;
+        return waypoint;
+    }
+
+    /// <summary>
+    /// The road network: a two-lane loop with a bezier curve, a crossing, a junction to a dead end on the
+    /// right and a turn to a red light on the left.
+    /// </summary>
+    public static Transform Waypoints()
+    {
+        Transform root = Object("Waypoints").transform;
+        Waypoint a = Waypoint(root, "A", 0, 0), b = Waypoint(root, "B", 0, 200), c = Waypoint(root, "C", 100, 300);
+        Waypoint d = Waypoint(root, "D", 200, 300), e = Waypoint(root, "E", 300, 300), f = Waypoint(root, "F", 300, 0);
+        Waypoint deadEnd = Waypoint(root, "Dead End", 100, 200, 1, 30), redLight = Waypoint(root, "Red Light", 300, 400, 1, 30);
+        a.next = b;
+        b.next = c;
+        b.bezier = true;
+        b.positionV1 = new Vector3(0, 0, 60);
+        b.positionV2 = new Vector3(-60, 0, 0);
+        c.next = d;
+        c.right = deadEnd;
+        d.next = e;
+        d.crossing = true;
+        e.next = f;
+        e.left = redLight;
+        f.next = a;
+        redLight.redLight = true;
+        d.notSpawner = deadEnd.notSpawner = redLight.notSpawner = true;
+        return root;
+    }
+
+    public static PathFinder PathFinder()
+    {
+        return Object("PathFinder").AddComponent<PathFinder>();
+    }
+
+    /// <summary>
+    /// A traffic car as its prefab holds it.
+    /// </summary>
+    public static TrafficSystemCar TrafficCar(string name)
+    {
+        GameObject car = Object(name);
+        car.SetActive(false);
+        car.tag = "Vehicle";
+        car.AddComponent<Rigidbody>().mass = 1000;
+        car.AddComponent<BoxCollider>().size = new Vector3(2, 1.5f, 4.5f);
+        Transform colliders = Object("Colliders", car.transform).transform;
+        Transform model = Object("Model", car.transform).transform;
+        Transform body = Object("Car", model).transform;
+        for (int i = 0; i < 4; i++)
+        {
+            Vector3 position = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.3f, i < 2 ? 1.4f : -1.4f);
+            Object("Wheel", colliders, position).AddComponent<WheelCollider>();
+            Object("Tyre", Object("Wheel", body, position).transform);
+        }
+        Transform triggers = Object("Triggers", car.transform).transform;
+        GameObject front = Object("FrontSensor", triggers, new Vector3(0, 0, 5));
+        BoxCollider frontBox = front.AddComponent<BoxCollider>();
+        frontBox.isTrigger = true;
+        frontBox.size = new Vector3(1.8f, 1, 5);
+        front.AddComponent<TFCFrontSensor>();
+        GameObject side = Object("LaneChangeSensor", triggers);
+        BoxCollider sideBox = side.AddComponent<BoxCollider>();
+        sideBox.isTrigger = true;
+        sideBox.size = new Vector3(2, 1, 6);
+        side.AddComponent<TFCLaneChangeSensor>();
+
+        TrafficSystemCar traffic = car.AddComponent<TrafficSystemCar>();
+        traffic.rotationSpeed = 1;
+        traffic.speedLerpTime = 4;
+        traffic.carMeshRenderer = body.gameObject.AddComponent<SkinnedMeshRenderer>();
+        traffic.opacityMeshRenderer = model.gameObject.AddComponent<SkinnedMeshRenderer>();
+        car.SetActive(true);
+        return traffic;
+    }
 }

@@ -25,11 +25,20 @@ public static class Program
         Transform wheel = truck.transform.Find("Steering Wheel");
         GameScene.Joystick().newPos.x = Number("joystick", "0");
         RadioController radio = GameScene.Radio();
+        GameScene.Waypoints();
+        GameScene.PathFinder();
+        TrafficSystemCar[] cars = new TrafficSystemCar[4];
+        for (int i = 0; i < cars.Length; i++)
+        {
+            cars[i] = GameScene.TrafficCar("Car " + (i + 1));
+        }
         foreach (char key in Arg("keys", "").ToUpperInvariant())
         {
             Input.held.Add(Enum.Parse<KeyCode>(key.ToString()));
         }
 
+        // The editor drew the scene's gizmos, and with them the waypoints' curves.
+        StandIn.DrawGizmos();
         int framesPerSecond = (int)Math.Round(1 / GameScene.FrameTime);
         for (int frame = 1; frame <= seconds * framesPerSecond; frame++)
         {
@@ -46,6 +55,11 @@ public static class Program
             }
             Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0,3}s truck {1} {2:F1} m/s, wheel {3:F1}, radio \"{4}\"",
                 second, truck.transform.position, truck.velocity.magnitude, wheel.localEulerAngles.z, radio.textRadio.text));
+            foreach (TrafficSystemCar car in cars)
+            {
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "     {0} {1} lane {2}, {3:F1} km/h, {4}",
+                    car.name, car.transform.position, car.lane, car.carSpeed, car.alive ? "alive" : "dead"));
+            }
         }
     }
 }

@@ -159,8 +159,8 @@ public class TrafficSystemCar : MonoBehaviour
         laneChangeSensor.transform.localPosition = new Vector3(0, 0, 0.7f);
         Vector3 triggerPosition = laneChangeSensor.transform.localPosition;
         // The sensor goes to the side of the new lane. Moving from lane 1 to lane 2 puts it at x =
-        // -1.3. Mathf.Sign(0) is 1.
-        triggerPosition.x = Mathf.Sign(lane - newLane) * 1.3f;
+        // 1.3. Mathf.Sign(0) is 1.
+        triggerPosition.x = Mathf.Sign(newLane - lane) * 1.3f;
         laneChangeSensor.transform.localPosition = triggerPosition;
 
         laneChangeSensor.SetActive(true);

@@ -10,7 +10,7 @@ public abstract class SceneTest : IDisposable
     protected SceneTest()
     {
         StandIn.Clear();
-        UnityEngine.Random.InitState(7);
+        UnityEngine.Random.InitState(2);
     }
 
     public void Dispose() => StandIn.Clear();
