@@ -35,6 +35,7 @@ public static class GameScene
         body.velocity = truck.transform.forward * speed;
         truck.AddComponent<BoxCollider>().size = new Vector3(2.5f, 3, 8);
         truck.AddComponent<NitroMothafocka>();
+        truck.AddComponent<EndMission>();
         Object("Steering Wheel", truck.transform, new Vector3(-0.5f, 2, 3)).AddComponent<SteeringWheelRotate>();
         return body;
     }
@@ -133,5 +134,52 @@ public static class GameScene
         traffic.opacityMeshRenderer = model.gameObject.AddComponent<SkinnedMeshRenderer>();
         car.SetActive(true);
         return traffic;
+    }
+
+    /// <summary>
+    /// The game's controller with its auto-parking menu, closed.
+    /// </summary>
+    public static GameController Game()
+    {
+        GameController game = Object("GameController").AddComponent<GameController>();
+        game.menuAutoParking = Object("Menu Auto Parking", game.transform);
+        game.menuAutoParking.SetActive(false);
+        return game;
+    }
+
+    public static GameObject ParkingLot(Vector3 position)
+    {
+        GameObject lot = Object("Parking Lot Collider", null, position);
+        BoxCollider box = lot.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(10, 4, 10);
+        return lot;
+    }
+
+    public static GameObject OfferButton()
+    {
+        GameObject button = Object("Offer Button");
+        button.AddComponent<HideOfferButtons>();
+        return button;
+    }
+
+    /// <summary>
+    /// The 11 cities, at their longitude and latitude in km, and the distance table with Execute ticked.
+    /// </summary>
+    public static CityDistanceCalculator Cities()
+    {
+        (string name, float longitude, float latitude)[] cities =
+        {
+            ("BERLIN", 13.4f, 52.5f), ("GRAZ", 15.4f, 47.1f), ("MILAN", 9.2f, 45.5f), ("MUNICH", 11.6f, 48.1f),
+            ("NUREMBERG", 11.1f, 49.5f), ("PRAGUE", 14.4f, 50.1f), ("SALZBURGH", 13.0f, 47.8f), ("VENICE", 12.3f, 45.4f),
+            ("VIENNA", 16.4f, 48.2f), ("ZURICH", 8.5f, 47.4f), ("PARIS", 2.4f, 48.9f)
+        };
+        foreach (var city in cities)
+        {
+            Object(city.name, null, new Vector3(city.longitude * 73, 0, city.latitude * 111));
+        }
+        CityDistanceCalculator calculator = Object("CityDistanceCalculator").AddComponent<CityDistanceCalculator>();
+        calculator.Execute = true;
+        return calculator;
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -25,6 +26,10 @@ public static class Program
         Transform wheel = truck.transform.Find("Steering Wheel");
         GameScene.Joystick().newPos.x = Number("joystick", "0");
         RadioController radio = GameScene.Radio();
+        GameController game = GameScene.Game();
+        GameScene.ParkingLot(new Vector3(-50, 0, 80));
+        GameObject offer = GameScene.OfferButton();
+        CityDistanceCalculator calculator = GameScene.Cities();
         GameScene.Waypoints();
         GameScene.PathFinder();
         TrafficSystemCar[] cars = new TrafficSystemCar[4];
@@ -39,10 +44,26 @@ public static class Program
 
         // The editor drew the scene's gizmos, and with them the waypoints' curves.
         StandIn.DrawGizmos();
+        bool menuShown = false, tableShown = false;
         int framesPerSecond = (int)Math.Round(1 / GameScene.FrameTime);
         for (int frame = 1; frame <= seconds * framesPerSecond; frame++)
         {
             StandIn.Frame(GameScene.FrameTime);
+            if (game.menuAutoParking.activeSelf && !menuShown)
+            {
+                menuShown = true;
+                Console.WriteLine("The truck is in the parking lot: the auto-parking menu opens.");
+            }
+            if (calculator.smallestDistance.city != null && !tableShown)
+            {
+                tableShown = true;
+                foreach (CityDistanceCalculator.CityDistance city in calculator.cityDistances)
+                {
+                    Console.WriteLine("     " + city.city + ": " + string.Join(", ", city.distance.Select(d => d.target + " " + d.distance.ToString("F0", CultureInfo.InvariantCulture))));
+                }
+                CityDistanceCalculator.TargetDistance closest = calculator.smallestDistance.distance[0];
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "     Closest pair: {0} - {1}, {2:F0}", calculator.smallestDistance.city, closest.target, closest.distance));
+            }
             if (frame % framesPerSecond != 0)
             {
                 continue;
@@ -53,8 +74,8 @@ public static class Program
             {
                 radio.ChangeRadio();
             }
-            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0,3}s truck {1} {2:F1} m/s, wheel {3:F1}, radio \"{4}\"",
-                second, truck.transform.position, truck.velocity.magnitude, wheel.localEulerAngles.z, radio.textRadio.text));
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0,3}s truck {1} {2:F1} m/s, wheel {3:F1}, radio \"{4}\", offer button {5}",
+                second, truck.transform.position, truck.velocity.magnitude, wheel.localEulerAngles.z, radio.textRadio.text, offer.activeSelf ? "shown" : "hidden"));
             foreach (TrafficSystemCar car in cars)
             {
                 Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "     {0} {1} lane {2}, {3:F1} km/h, {4}",

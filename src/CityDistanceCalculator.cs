@@ -59,6 +59,16 @@ public class CityDistanceCalculator : MonoBehaviour
     {
         
     }
+
+    // Execute is the inspector's button for the calculation.
+    void Update()
+    {
+        if (Execute)
+        {
+            Execute = false;
+            StartCoroutine(CalcLowestDistance());
+        }
+    }
     /// <summary>
     /// Computes every ordered pair (11 cities gives 110 calls), yielding a frame per pair to spread
     /// the cost.
