@@ -271,11 +271,12 @@ public class TrafficSystemCar : MonoBehaviour
                         break;
                     case 1:
                         // Turning left is allowed from the outermost negative lane, on a
-                        // single-lane road, or when left is the only exit. The lane then restarts
+                        // single-lane road, or with no straight exit when the car is not in the
+                        // outermost positive lane or left is the only exit. The lane then restarts
                         // at 1.
                         if (lane == -Mathf.CeilToInt(targetWaypoint.lanes / 2) ||
                             targetWaypoint.lanes == 1 ||
-                            targetWaypoint.next == -1 && targetWaypoint.right == -1 && targetWaypoint.left != -1)
+                            targetWaypoint.next == -1 && (targetWaypoint.right == -1 || lane != Mathf.CeilToInt(targetWaypoint.lanes / 2)) && targetWaypoint.left != -1)
                         {
                             decision = targetWaypoint.left;
                             if (decision != -1)
@@ -288,7 +289,7 @@ public class TrafficSystemCar : MonoBehaviour
                         //right
                         if (lane == Mathf.CeilToInt(targetWaypoint.lanes / 2) ||
                             targetWaypoint.lanes == 1 ||
-                            targetWaypoint.next == -1 && targetWaypoint.right != -1 && targetWaypoint.left == -1)
+                            targetWaypoint.next == -1 && targetWaypoint.right != -1 && (targetWaypoint.left == -1 || lane != -Mathf.CeilToInt(targetWaypoint.lanes / 2)))
                         {
                             decision = targetWaypoint.right;
                             if (decision != -1)
@@ -301,8 +302,9 @@ public class TrafficSystemCar : MonoBehaviour
             } while (decision == -1);
 
             // sameConfig true makes ChangeLane keep the current lanePosition on a road with the
-            // same lane count.
-            if (targetWaypoint.lanes == PathFinder.path[decision].lanes)
+            // same lane count. A turn takes a new one, and past a crossing the choice made before
+            // it holds.
+            if (targetWaypoint.lanes == PathFinder.path[decision].lanes && !targetWaypoint.crossing)
             {
                 sameConfig = true;
             }
@@ -310,7 +312,9 @@ public class TrafficSystemCar : MonoBehaviour
                 ||
                 (targetWaypoint.next == -1 && targetWaypoint.right != -1 && targetWaypoint.left == -1)
                 ||
-                (targetWaypoint.next == -1 && targetWaypoint.right == -1 && targetWaypoint.left != -1))
+                (targetWaypoint.next == -1 && targetWaypoint.right == -1 && targetWaypoint.left != -1)
+                ||
+                decision != targetWaypoint.next)
             {
                 sameConfig = false;
             }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +13,34 @@ public class TrafficTests : SceneTest
         Waypoint end = GameScene.Waypoint(root, "S1", 0, length);
         GameScene.Waypoint(root, "S0", 0, 0).next = end;
         end.notSpawner = true;
+        GameScene.PathFinder();
+        return GameScene.TrafficCar("Car");
+    }
+
+    // A road from the spawn point S0 to the junction J, which turns left through the crossing L and right through
+    // R, each on to a road along x, and goes on to N if straight. Lanes are 20 apart.
+    static TrafficSystemCar Junction(int lanes, bool straight)
+    {
+        GameScene.Camera(Vector3.zero);
+        Transform root = GameScene.Object("Waypoints").transform;
+        Waypoint junction = GameScene.Waypoint(root, "J", 0, 30, lanes);
+        GameScene.Waypoint(root, "S0", 0, 0, lanes).next = junction;
+        junction.left = GameScene.Waypoint(root, "L", -60, 30, lanes);
+        junction.left.crossing = true;
+        junction.left.next = GameScene.Waypoint(root, "L2", -200, 30, lanes);
+        junction.left.next.next = GameScene.Waypoint(root, "L3", -300, 30, lanes);
+        junction.right = GameScene.Waypoint(root, "R", 60, 30, lanes);
+        junction.right.next = GameScene.Waypoint(root, "R2", 200, 30, lanes);
+        junction.right.next.next = GameScene.Waypoint(root, "R3", 300, 30, lanes);
+        if (straight)
+        {
+            junction.next = GameScene.Waypoint(root, "N", 0, 300, lanes);
+        }
+        foreach (Waypoint waypoint in root.GetComponentsInChildren<Waypoint>())
+        {
+            waypoint.laneDistance = 20;
+            waypoint.notSpawner = waypoint.name != "S0";
+        }
         GameScene.PathFinder();
         return GameScene.TrafficCar("Car");
     }
@@ -48,6 +77,38 @@ public class TrafficTests : SceneTest
             }
         }
         Assert.True(curveDriven && restarted);
+    }
+
+    [Fact]
+    public async Task CarTurnsAtAJunctionIntoALaneOfTheNewRoad()
+    {
+        // With no straight exit a car in the middle lane turns as well.
+        TrafficSystemCar car = Junction(3, false);
+        Run(GameScene.FrameTime);
+        car.lane = 0;
+        await Task.Run(() => Run(5)).WaitAsync(System.TimeSpan.FromSeconds(10));
+        Assert.True(Mathf.Abs(car.targetWaypoint.position.x) >= 60);
+
+        // A turn with a straight exit beside it puts the car on its new lane's side of the new road.
+        bool left = false, right = false;
+        for (int attempt = 0; attempt < 20 && !(left && right); attempt++)
+        {
+            StandIn.Clear();
+            car = Junction(2, true);
+            for (float t = 0; t < 12 && Mathf.Abs(car.transform.position.x) < 120; t += GameScene.FrameTime)
+            {
+                car.changeCounter = 0;
+                Run(GameScene.FrameTime);
+            }
+            float x = car.transform.position.x;
+            if (Mathf.Abs(x) >= 120)
+            {
+                left |= x < 0;
+                right |= x > 0;
+                Assert.Equal(Mathf.Sign(car.lane), Mathf.Sign((car.transform.position.z - 30) * -Mathf.Sign(x)));
+            }
+        }
+        Assert.True(left && right);
     }
 
     [Fact]
