@@ -109,12 +109,16 @@ public class TrafficSystemCar : MonoBehaviour
                         {
                             int decision = 0;
                             // Random.Range(-1, 2) yields -1, 0 or 1. The loop drops 0, so the car
-                            // always moves one lane.
+                            // always moves one lane. As above, even lane counts skip lane 0.
                             while (decision == 0)
                             {
                                 decision = Random.Range(-1, 2);
                             }
                             newLane = lane + decision;
+                            if (targetWaypoint.lanes % 2 == 0 && newLane == 0)
+                            {
+                                newLane = newLane + decision;
+                            }
                         }
 
                        

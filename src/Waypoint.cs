@@ -54,13 +54,13 @@ public class Waypoint : MonoBehaviour
     {
         // Outside a parent named "Waypoints", handle offsets rotate with the root. Under it, with
         // editMode, they are used as given.
-        if (transform.parent.name != "Waypoints")
+        if (transform.parent == null || transform.parent.name != "Waypoints")
         {
             correctedV1 = transform.root.TransformDirection(positionV1);
             correctedV2 = transform.root.TransformDirection(positionV2);
         }
 
-        if (transform.parent.name == "Waypoints" && editMode)
+        if (transform.parent != null && transform.parent.name == "Waypoints" && editMode)
         {
             correctedV1 = positionV1;
             correctedV2 = positionV2;
@@ -90,7 +90,7 @@ public class Waypoint : MonoBehaviour
             positionsBezier = TGBezier.CalculateCubicBezierPoint(NumeroDeVertices, transform.position, transform.position + transform.root.TransformDirection(positionV1), next.transform.position + transform.root.TransformDirection(positionV2), next.transform.position);
             positionsBezier = TGBezier.CalculateCubicBezierPoint(NumeroDeVertices, transform.position, transform.position + correctedV1, next.transform.position + correctedV2, next.transform.position);
             
-            if (transform.parent.name == "Waypoints")
+            if (transform.parent != null && transform.parent.name == "Waypoints")
             {
                 // Under "Waypoints" the curve is built from local positions, in parent space.
                 positionsBezier = TGBezier.CalculateCubicBezierPoint(NumeroDeVertices, transform.localPosition, transform.localPosition + correctedV1, next.transform.localPosition + correctedV2, next.transform.localPosition);
