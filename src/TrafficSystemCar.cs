@@ -314,10 +314,6 @@ public class TrafficSystemCar : MonoBehaviour
             }
             if (targetWaypoint.lanes != PathFinder.path[decision].lanes
                 ||
-                (targetWaypoint.next == -1 && targetWaypoint.right != -1 && targetWaypoint.left == -1)
-                ||
-                (targetWaypoint.next == -1 && targetWaypoint.right == -1 && targetWaypoint.left != -1)
-                ||
                 decision != targetWaypoint.next)
             {
                 sameConfig = false;
