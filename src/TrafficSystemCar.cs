@@ -60,7 +60,7 @@ public class TrafficSystemCar : MonoBehaviour
 
     private GameObject laneChangeSensor;
 
-    private float angleeDif;
+    private float angleDif;
     
     public VehicleColorPresets colorPresets;
     public SkinnedMeshRenderer carMeshRenderer;
@@ -326,10 +326,10 @@ public class TrafficSystemCar : MonoBehaviour
             {
                 // Pitch difference to the following waypoint, clamped to 0..20. It keeps its old
                 // value when there is no next waypoint.
-                angleeDif = targetWaypoint.rotation.x - PathFinder.path[targetWaypoint.next].rotation.x;
+                angleDif = targetWaypoint.rotation.x - PathFinder.path[targetWaypoint.next].rotation.x;
             }
-            angleeDif = Mathf.Abs(angleeDif);
-            angleeDif = Mathf.Clamp(angleeDif, 0, 20);
+            angleDif = Mathf.Abs(angleDif);
+            angleDif = Mathf.Clamp(angleDif, 0, 20);
 
             // Crossing waypoints are passed straight through by choosing again.
             if (targetWaypoint.crossing)
@@ -501,8 +501,8 @@ public class TrafficSystemCar : MonoBehaviour
         }
         else
         {
-            // Slope slows the car: angleeDif 20 caps speed at 60% of the waypoint speed.
-            carSpeed = Mathf.Lerp(carSpeed, targetWaypoint.speed * (1 - (angleeDif / 50)) * angleSpeedMultiplier, Time.deltaTime * (speedLerpTime / 4));
+            // Slope slows the car: angleDif 20 caps speed at 60% of the waypoint speed.
+            carSpeed = Mathf.Lerp(carSpeed, targetWaypoint.speed * (1 - (angleDif / 50)) * angleSpeedMultiplier, Time.deltaTime * (speedLerpTime / 4));
 
 
             if (!changingLane)
@@ -613,16 +613,16 @@ public class TrafficSystemCar : MonoBehaviour
 
     void CheckGround()
     {
-        bool anyGrounded = true;
+        bool allGrounded = true;
         // grounded is true only when every collider from index 2 up touches the ground.
         for (int i = 2; i < wheelColliders.Length; i++)
         {
             if (!wheelColliders[i].isGrounded)
             {
-                anyGrounded = false;
+                allGrounded = false;
             }
         }
-        grounded = anyGrounded;
+        grounded = allGrounded;
     }
     
     public void Desativar()
