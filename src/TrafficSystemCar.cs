@@ -465,9 +465,7 @@ public class TrafficSystemCar : MonoBehaviour
 
     Vector3 GetRightVector(Vector3 v1, Vector3 v2)
     {
-        Vector3 right = Vector3.zero;
-        right = -Vector3.Cross((v2 - v1).normalized, Vector3.up);
-        return right;
+        return -Vector3.Cross((v2 - v1).normalized, Vector3.up);
     }
 
     void MoveCar()
@@ -508,11 +506,11 @@ public class TrafficSystemCar : MonoBehaviour
             if (!changingLane)
             {
                 // Turn rate grows by 1 to 3 with speed (carSpeed/33 clamped).
-                myTransform.rotation = Quaternion.Slerp(myTransform.rotation, Quaternion.LookRotation(correctedTarget - myTransform.position), Time.deltaTime * ((float)rotationSpeed + Mathf.Clamp(carSpeed/33, 1, 3)));
+                myTransform.rotation = Quaternion.Slerp(myTransform.rotation, Quaternion.LookRotation(correctedTarget - myTransform.position), Time.deltaTime * (rotationSpeed + Mathf.Clamp(carSpeed/33, 1, 3)));
             }
             else
             {
-                myTransform.rotation = Quaternion.Slerp(myTransform.rotation, Quaternion.LookRotation(tempTarget - myTransform.position), Time.deltaTime * ((float)rotationSpeed + Mathf.Clamp(carSpeed/33,1,3)));
+                myTransform.rotation = Quaternion.Slerp(myTransform.rotation, Quaternion.LookRotation(tempTarget - myTransform.position), Time.deltaTime * (rotationSpeed + Mathf.Clamp(carSpeed/33,1,3)));
             }
         }
 
