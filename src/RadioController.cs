@@ -47,7 +47,7 @@ public class RadioController : MonoBehaviour
             _audioSource.Stop();
             // Integer Random.Range returns 0 to 3. Clips load from Resources
             // Radio/Playlists/<type>/<number>.
-            int r = Mathf.FloorToInt(Random.Range(0,4));
+            int r = Random.Range(0,4);
             Debug.Log(r);
             _audioClip = Resources.Load("Radio/Playlists/" + musicTypes[currentRadio] + "/" + r) as AudioClip;
             _audioSource.PlayOneShot(_audioClip, 1);
